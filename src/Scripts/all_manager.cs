@@ -926,12 +926,12 @@ public class AllManager : MonoBehaviour
                     soundController.PlaySoundEffect(25);
                     if(index == 1)
                     {
-                        rankingManager.AddTime(difficulty, spellCard, (int)realTime);
+                        rankingManager.AddTime(difficulty, spellCard, (int)System.Math.Round(realTime*100));
                         StartCoroutine(GameStart());
                     }
                     else if (index == 2)
                     {
-                        rankingManager.AddTime(difficulty, spellCard, (int)realTime);
+                        rankingManager.AddTime(difficulty, spellCard, (int)System.Math.Round(realTime*100));
                         if(practiceFlag){
                             soundController.PlayBgm(0);
                             StartCoroutine(SpellSelect());
