@@ -10,7 +10,7 @@ public class StageTests
     }
 
     // title, difficulty (Normal) and the three shot choices: Z each
-    static StageBasic StartGame()
+    public static StageBasic StartGame()
     {
         Game.Start();
         foreach (int wait in new[] { 10, 10, 2, 2, 30 })
@@ -32,7 +32,7 @@ public class StageTests
     }
 
     // shoots the boss down at once, as the player's shots would
-    static string EndPattern(StageBasic stage)
+    public static string EndPattern(StageBasic stage)
     {
         string name = WaitPattern(stage);
         stage.enemies[0].nowPoint = 0;
