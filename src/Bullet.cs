@@ -131,8 +131,7 @@ public class Bullet : Basic
     {
         speed = Mathf.Clamp(speed + acceleration, minSpeed, maxSpeed);
         angle += angularVelocity;
-        float rad = angle * Mathf.PI / 180;
-        SetPosition(GetPositionX() + speed * Mathf.Cos(rad), GetPositionY() + speed * Mathf.Sin(rad));
+        SetPosition(GetPositionX() + speed * stage.Cos(angle), GetPositionY() + speed * stage.Sin(angle));
         frame++;
         spin += spinSpeed;
         if (animationCount > 1 && animationFrame > 0)

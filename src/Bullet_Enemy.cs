@@ -33,9 +33,7 @@ public class Bullet_Enemy : Bullet
         {
             return;
         }
-        float deltaX = GetPositionX() - player.GetPositionX();
-        float deltaY = GetPositionY() - player.GetPositionY();
-        float distance = Mathf.Sqrt(deltaX * deltaX + deltaY * deltaY);
+        float distance = stage.GetDistance(this, player);
         if (distance < size + player.size)
         {
             player.Hit();

@@ -26,9 +26,7 @@ public class Item : Bullet
         {
             return;
         }
-        float deltaX = GetPositionX() - player.GetPositionX();
-        float deltaY = GetPositionY() - player.GetPositionY();
-        if (Mathf.Sqrt(deltaX * deltaX + deltaY * deltaY) < size + player.size + 24)
+        if (stage.GetDistance(this, player) < size + player.size + 24)
         {
             allManager.ScoreAdd(score);
             if (bombItem)

@@ -70,12 +70,13 @@ public class Laser_Enemy : Bullet
     }
     private float Distance(float x, float y)
     {
-        float rad = angle * Mathf.PI / 180;
+        float cos = stage.Cos(angle);
+        float sin = stage.Sin(angle);
         float deltaX = x - GetPositionX();
         float deltaY = y - GetPositionY();
-        float along = Mathf.Clamp(deltaX * Mathf.Cos(rad) + deltaY * Mathf.Sin(rad), 0, length);
-        deltaX -= along * Mathf.Cos(rad);
-        deltaY -= along * Mathf.Sin(rad);
+        float along = Mathf.Clamp(deltaX * cos + deltaY * sin, 0, length);
+        deltaX -= along * cos;
+        deltaY -= along * sin;
         return Mathf.Sqrt(deltaX * deltaX + deltaY * deltaY);
     }
 }

@@ -54,7 +54,7 @@ public class PlayerController : Basic
             }
             foreach (Enemy enemy in stage.enemies)
             {
-                if (enemy != null && !enemy.invincible && Reach(shot, enemy))
+                if (enemy != null && !enemy.invincible && stage.GetDistance(shot, enemy) < shot.size + enemy.size)
                 {
                     enemy.Damage(40);
                     allManager.ScoreAdd(10);
@@ -91,13 +91,6 @@ public class PlayerController : Basic
             }
         }
         return false;
-    }
-
-    private bool Reach(Basic a, Basic b)
-    {
-        float deltaX = a.GetPositionX() - b.GetPositionX();
-        float deltaY = a.GetPositionY() - b.GetPositionY();
-        return Mathf.Sqrt(deltaX * deltaX + deltaY * deltaY) < a.size + b.size;
     }
 
     private void Shot(AllManager allManager, float offsetX)
