@@ -18,8 +18,6 @@ namespace UnityEngine
         public Sprite sprite;
         public Color color = Color.white;
         public int sortingOrder;
-        public bool flipX;
-        public bool flipY;
     }
 
     public class AudioSource : Behaviour
@@ -55,12 +53,10 @@ namespace UnityEngine
     {
         public static int width = 640;
         public static int height = 480;
-        public static bool fullScreen;
         public static void SetResolution(int width, int height, bool fullscreen)
         {
             Screen.width = width;
             Screen.height = height;
-            fullScreen = fullscreen;
         }
     }
 }

@@ -80,12 +80,6 @@ namespace UnityEngine
             if (routine != null) routine.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine c in routines)
-                if (c.routine == routine) c.done = true;
-        }
-
         public void StopAllCoroutines()
         {
             foreach (Coroutine c in routines) c.done = true;

@@ -12,7 +12,6 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
         public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
         public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && before.Contains(key); }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static bool anyKeyDown { get { return !before.IsSupersetOf(held); } }
 
         public static float GetAxis(string axis)
@@ -21,6 +20,5 @@ namespace UnityEngine
             if (axis == "Vertical") return (GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.DownArrow) ? 1f : 0f);
             return 0f;
         }
-        public static float GetAxisRaw(string axis) { return GetAxis(axis); }
     }
 }

@@ -4,9 +4,6 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = 3.14159274f;
-        public const float Infinity = float.PositiveInfinity;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static int Abs(int i) { return System.Math.Abs(i); }
         public static float Min(float a, float b) { return a < b ? a : b; }
@@ -14,7 +11,6 @@ namespace UnityEngine
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static int Max(int a, int b) { return a > b ? a : b; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : v > max ? max : v; }
-        public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Floor(float f) { return (float)System.Math.Floor(f); }
         public static int FloorToInt(float f) { return (int)System.Math.Floor(f); }
         public static int RoundToInt(float f) { return (int)System.Math.Round(f, System.MidpointRounding.ToEven); }
@@ -23,22 +19,17 @@ namespace UnityEngine
         public static float Sin(float f) { return (float)System.Math.Sin(f); }
         public static float Cos(float f) { return (float)System.Math.Cos(f); }
         public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp(t, 0f, 1f); }
     }
 
     public static class Random
     {
         static System.Random random = new System.Random();
         public static void InitState(int seed) { random = new System.Random(seed); }
-        public static float value { get { return (float)random.NextDouble(); } }
         public static float Range(float min, float max) { return min + (float)random.NextDouble() * (max - min); }
-        public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
     }
 
     public static class Time
     {
         public static float deltaTime { get { return 1f / 60f; } }
-        public static float time { get { return Host.frame / 60f; } }
-        public static int frameCount { get { return Host.frame; } }
     }
 }

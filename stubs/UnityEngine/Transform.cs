@@ -17,8 +17,6 @@ namespace UnityEngine
         public Transform root { get { return parentTransform is null ? this : parentTransform.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
-        public Quaternion localRotation { get { return rotation; } set { rotation = value; } }
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value.x, value.y, value.z); } }
 
         public Vector3 position
         {
