@@ -84,7 +84,6 @@ public class RankingManager : MonoBehaviour
             for (int id = 0; id < 81; id++)
                 if (spellCards[mode, id, 0] + spellCards[mode, id, 1] > 0)
                     b.AppendLine(string.Join("\t", "spell", mode, id, spellCards[mode, id, 0], spellCards[mode, id, 1]));
-        Directory.CreateDirectory(Application.persistentDataPath);
         File.WriteAllText(SavePath(), b.ToString());
     }
 
