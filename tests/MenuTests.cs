@@ -139,5 +139,10 @@ public class MenuTests
         Game.Wait(1);
         Assert.True(Lit(select.sets[2].transform.GetChild(3).gameObject));
         Assert.Equal(new[] { 2, 1, 7 }, Game.Manager.shotId);
+        Game.Press(KeyCode.DownArrow);
+        Game.Press(KeyCode.X);
+        Game.Wait(1);
+        Assert.True(select.sets[1].activeSelf);
+        Assert.Equal(new[] { 2, 1, 7 }, Game.Manager.shotId);
     }
 }

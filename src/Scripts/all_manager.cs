@@ -691,6 +691,7 @@ public class AllManager : MonoBehaviour
                                     || Input.GetKeyDown(keyConfig[0, 1])
                                     || Input.GetKeyDown(keyConfig[1, 1])){
                         status -= 2;
+                        index = -1;
                         break;
                     }
                     if(waitTime <= 0){
@@ -727,7 +728,7 @@ public class AllManager : MonoBehaviour
                 }
                 index+=4;
             }
-            if(status >= 0)shotId[status] = index;
+            if(status >= 0 && index >= 0)shotId[status] = index;
             yield return null;
             status++;
         }
