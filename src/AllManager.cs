@@ -60,7 +60,7 @@ public class AllManager : MonoBehaviour
     Coroutine pauseCoroutine;
     public int config_size;
     public bool practiceFlag;
-    public int praicticeDanmakuIndex = 1;
+    public int practiceDanmakuIndex = 1;
     public int continueCounter;
 
     public SoundController soundController;
@@ -633,7 +633,7 @@ public class AllManager : MonoBehaviour
         else
         {
             soundController.PlaySoundEffect(25);
-            praicticeDanmakuIndex = index;
+            practiceDanmakuIndex = index;
             StartCoroutine(PlayerSelect());
         }
     }
@@ -936,7 +936,7 @@ public class AllManager : MonoBehaviour
                         if(practiceFlag){
                             soundController.PlayBgm(0);
                             StartCoroutine(SpellSelect());
-                            index = praicticeDanmakuIndex;
+                            index = practiceDanmakuIndex;
                         }else{
                             StartCoroutine(TitleMenu());
                         }
@@ -1040,7 +1040,7 @@ public class AllManager : MonoBehaviour
                 if(practiceFlag){
                     soundController.PlayBgm(0);
                     StartCoroutine(SpellSelect());
-                    index = praicticeDanmakuIndex;
+                    index = practiceDanmakuIndex;
                 }else{
                     StartCoroutine(TitleMenu());
                 }
@@ -1099,7 +1099,7 @@ public class AllManager : MonoBehaviour
         clear.SetBombCount(bombCount);
         clear.SetGraze(graze);
         clear.SetScore(score);
-        clear.SetBounsScore(bonusScore);
+        clear.SetBonusScore(bonusScore);
         clear.SetFinalScore(finalScore);
 
         while(!Input.GetKeyDown(keyConfig[0, 0])

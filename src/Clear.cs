@@ -26,7 +26,7 @@ public class Clear : MonoBehaviour
     public void SetBombCount(int value) { bombCount.text = value.ToString(); }
     public void SetGraze(int value) { graze.text = value.ToString(); }
     public void SetScore(int value) { score.text = value.ToString(); }
-    public void SetBounsScore(int value) { bonusScore.text = value.ToString(); }
+    public void SetBonusScore(int value) { bonusScore.text = value.ToString(); }
     public void SetFinalScore(int value) { finalScore.text = value.ToString(); }
 
     private string TimeString(float seconds)
