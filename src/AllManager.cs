@@ -836,7 +836,7 @@ public class AllManager : MonoBehaviour
             continueCounter = 3;
         }
         score = 0;
-        highScore = (int)rankingManager.ranking[0, 1];
+        highScore = rankingManager.ranking[0, 1];
         graze = 0;
         bombCount = 0;
         shotCount = 0;
@@ -858,7 +858,7 @@ public class AllManager : MonoBehaviour
         }
         pauseCoroutine = StartCoroutine(WaitingButton());
         score = 0;
-        highScore = (int)rankingManager.ranking[0, 1];
+        highScore = rankingManager.ranking[0, 1];
         graze = 0;
         bombCount = 0;
         shotCount = 0;

@@ -307,7 +307,7 @@ public abstract class StageBasic : MonoBehaviour
             {
                 if (enemies[i] == null)
                 {
-                    GameObject newObj = Instantiate(defaultBoss, new Vector2(positions[0], positions[1]), Quaternion.identity) as GameObject;
+                    GameObject newObj = Instantiate(defaultBoss, new Vector2(positions[0], positions[1]), Quaternion.identity);
                     newObj.GetComponent<SpriteRenderer>().sprite = stageData.enemySprite;
                     Enemy enemy = newObj.GetComponent<Enemy>();
                     enemy.allManager = allManager;
@@ -327,7 +327,7 @@ public abstract class StageBasic : MonoBehaviour
             {
                 if (enemies[i] == null)
                 {
-                    GameObject newObj = Instantiate(defaultEnemy, new Vector2(positions[0], positions[1]), Quaternion.identity) as GameObject;
+                    GameObject newObj = Instantiate(defaultEnemy, new Vector2(positions[0], positions[1]), Quaternion.identity);
                     newObj.GetComponent<SpriteRenderer>().sprite = stageData.enemySprite;
                     Enemy enemy = newObj.GetComponent<Enemy>();
                     enemy.allManager = allManager;
