@@ -440,7 +440,7 @@ public abstract class StageBasic : MonoBehaviour
     }
     public float Atan2(float y, float x)
     {
-        return Mathf.Atan2(y, x) * 57.29578f;
+        return Mathf.Atan2(y, x) * Mathf.Rad2Deg;
     }
     public float Sin(float f)
     {

@@ -4,6 +4,7 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = 3.14159274f;
+        public const float Rad2Deg = 57.29578f;
         public static float Abs(float f) { return System.Math.Abs(f); }
         public static int Abs(int i) { return System.Math.Abs(i); }
         public static float Min(float a, float b) { return a < b ? a : b; }
